@@ -30,11 +30,8 @@ public class UIStartManager : MonoBehaviour {
             // visit.
             clone = Instantiate(MusicBk, transform.position, transform.rotation);
             IsHaveMusicBk = true;
+            DontDestroyOnLoad(clone);
         }
-
-        // On later visits clone is null here.
-        DontDestroyOnLoad(clone);
-        
     }
 	
 	// Update is called once per frame
