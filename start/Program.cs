@@ -33,7 +33,7 @@ public static class Program {
         string[] words = command.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         float seconds;
         if (words.Length == 2 && (words[0] == "hold" || words[0] == "wait")
-                && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds) && seconds >= 0) {
+                && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds)) {
             bool hold = words[0] == "hold";
             if (hold) {
                 Engine.Press();
