@@ -20,7 +20,7 @@ public class CameraShake : MonoBehaviour {
             // rest when the shake ends.
             transform.localPosition -= shakePos;
             // Each offset lies within a sphere of radius 1/4.5, about 0.22.
-            shakePos = Random.insideUnitSphere / 4.5f;
+            shakePos = shakeTime > 0 ? Random.insideUnitSphere / 4.5f : Vector3.zero;
             transform.localPosition += shakePos;
         }
     }

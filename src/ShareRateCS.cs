@@ -181,8 +181,8 @@ using System.IO;
         //等待截图完毕
         yield return new WaitForSeconds(0.3f);
 
-        //判断是在编辑器本身还是在手机平台上面
-        if (!Application.isEditor)
+        // Only Android has the intent to share through.
+        if (Application.platform == RuntimePlatform.Android)
         {
 
             // Builds an ACTION_SEND intent with the screenshot file and the share text.
@@ -204,8 +204,8 @@ using System.IO;
             GetStatic<string>("EXTRA_STREAM"), uriObject);
                 intentObject.Call<AndroidJavaObject>("putExtra", intentClass.
             GetStatic<string>("EXTRA_TEXT"), androidShareText);
-                //设置类型参数 参数为jpeg
-                intentObject.Call<AndroidJavaObject>("setType", "image/jpeg");
+                //设置类型参数 参数为png
+                intentObject.Call<AndroidJavaObject>("setType", "image/png");
                 //安卓unity主界面和上下文对象
                 AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
                 AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
@@ -214,7 +214,7 @@ using System.IO;
                 //固定方法启动一个activity 来分享那个图片和文本 启动一个界面
                 currentActivity.Call("startActivity", intentChooser);
             }
-            catch (IOException)
+            catch (System.Exception)
             {
                 Debug.Log("IO转化的不是一个int型数据");
             }

@@ -19,8 +19,6 @@ namespace UnityEngine {
 
         public static RuntimePlatform platform => Enum.TryParse(Environment.GetEnvironmentVariable("GAME_PLATFORM"), out RuntimePlatform p) ? p : RuntimePlatform.LinuxPlayer;
 
-        public static bool isEditor => false;
-
         public static string persistentDataPath {
             get {
                 string path = Environment.GetEnvironmentVariable("GAME_DATA") ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".ninja-game");
@@ -96,7 +94,8 @@ namespace UnityEngine {
 
     /// <summary>
     /// The Android device is not rebuilt: an object records the calls made on it, and startActivity
-    /// prints the intent it is given.
+    /// prints the intent it is given, then, as Android 7 and newer do, rejects one that holds a
+    /// file:// URI.
     /// </summary>
     public class AndroidJavaObject {
 
@@ -116,6 +115,9 @@ namespace UnityEngine {
         public void Call(string methodName, params object[] args) {
             if (methodName == "startActivity") {
                 Console.WriteLine("startActivity: " + args[0]);
+                if (args[0].ToString().Contains("file://")) {
+                    throw new Exception("android.os.FileUriExposedException: a file:// URI exposed beyond the app");
+                }
             } else {
                 calls.Add(methodName + "(" + string.Join(", ", args) + ")");
             }

@@ -151,8 +151,11 @@ public class GameTests : IDisposable {
         Assert.True(File.Exists(screenshot));
         Assert.Contains("startActivity: android.content.Intent.createChooser(android.content.Intent.setAction(android.content.Intent.ACTION_SEND)"
             + ".putExtra(android.content.Intent.EXTRA_STREAM, android.net.Uri.parse(file://" + screenshot + "))"
-            + ".putExtra(android.content.Intent.EXTRA_TEXT, Jump Up).setType(image/jpeg), Jump Up)", output);
+            + ".putExtra(android.content.Intent.EXTRA_TEXT, Jump Up).setType(image/png), Jump Up)", output);
         Assert.Single(output.Split('\n'), l => l.Contains("ACTION_SEND"));
+        // The device rejects the file:// URI; a share after that one still runs.
+        Play("share");
+        Assert.Equal(2, console.ToString().Split('\n').Count(l => l.Contains("ACTION_SEND")));
     }
 
     [Fact]
