@@ -56,7 +56,6 @@ public class BarController : MonoBehaviour {
         }
         // Spawned under this object, so the positions below are local to it.
         GameObject goBar = Instantiate(go, Vector3.zero, Quaternion.identity, transform);
-        RectTransform rtBar = goBar.transform as RectTransform;
         //设定障碍物的位置
         //生成障碍物的左边位置
         float left = 4.6f + goBar.GetComponent<SpriteRenderer>().sprite.bounds.size.x / 2;

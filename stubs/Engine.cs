@@ -250,9 +250,6 @@ namespace UnityEngine {
         }
     }
 
-    public class RectTransform : Transform {
-    }
-
     public class MonoBehaviour : Component {
 
         internal bool started;
