@@ -23,7 +23,7 @@ public class NinJaController : MonoBehaviour {
     private SpriteRenderer sr;
     private float timer;
     //简单的动画实现 每秒帧数
-    private int framePerScond = 8;
+    private int framesPerSecond = 8;
 
 	// Use this for initialization
 	void Start () {
@@ -40,12 +40,12 @@ public class NinJaController : MonoBehaviour {
         {
             // Frame = whole 1/8-second ticks elapsed, wrapped by the array length; for example
             // timer 1.3 gives 10 ticks.
-            int index = (int)(timer / (1.0f / framePerScond)) % spritesW.Length;
+            int index = (int)(timer / (1.0f / framesPerSecond)) % spritesW.Length;
             sr.sprite = spritesW[index];
         }
         else
         {
-            int index = (int)(timer / (1.0f / framePerScond)) % spritesS.Length;
+            int index = (int)(timer / (1.0f / framesPerSecond)) % spritesS.Length;
             sr.sprite = spritesS[index];
         }
         if (transform.localPosition.y <= -4.5f) {
