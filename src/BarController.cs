@@ -69,8 +69,8 @@ public class BarController : MonoBehaviour {
         }
         // The upper bound is 6 past the current platform's right edge; if left exceeds it,
         // Random.Range still returns a value between the two.
-        float temp = tran_right.localPosition.x + tran_right.GetComponent<SpriteRenderer>().sprite.bounds.size.x / 2 + 6;
-        goBar.transform.localPosition = new Vector3(Random.Range(left, temp), -6.5f, 0);
+        float upper = tran_right.localPosition.x + tran_right.GetComponent<SpriteRenderer>().sprite.bounds.size.x / 2 + 6;
+        goBar.transform.localPosition = new Vector3(Random.Range(left, upper), -6.5f, 0);
 
         // Registered so the scroll step moves it and DestoryObject can remove it.
         arr_bars.Add(goBar);
