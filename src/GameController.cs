@@ -91,7 +91,7 @@ public class GameController : MonoBehaviour {
             }
         } else if (STATE_GAME == 3) {
             //忍者移动
-            tran_hero.localPosition = Vector3.MoveTowards(tran_hero.localPosition, new Vector3(moveToX, tran_hero.localPosition.y, tran_hero.localPosition.z), Time.deltaTime * 5);
+            tran_hero.localPosition = Vector3.MoveTowards(tran_hero.localPosition, new Vector3(moveToX, tran_hero.localPosition.y, tran_hero.localPosition.z), Time.deltaTime * RIGHT_SPEED);
             // Movement only goes right, so reaching moveToX is tested with >=.
             if (tran_hero.localPosition.x >= moveToX) {
                 if (isSuccess) {
