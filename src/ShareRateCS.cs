@@ -67,8 +67,6 @@ using System.IO;
             // intent.
             AndroidJavaObject currentActivity = unity.
            GetStatic<AndroidJavaObject>("currentActivity");
-            //界面弹出即可
-            AndroidJavaObject jChooser = intentClass.CallStatic<AndroidJavaObject>("createChooser", intentObject, string.Empty);
             //调用安卓的界面启动方法 来启动打开网页链接
             currentActivity.Call("startActivity", intentObject);
         }
@@ -103,8 +101,6 @@ using System.IO;
             // The Unity activity is fetched here because startActivity must be called on it.
             AndroidJavaObject currentActivity = unity.
            GetStatic<AndroidJavaObject>("currentActivity");
-            //界面弹出即可
-            AndroidJavaObject jChooser = intentClass.CallStatic<AndroidJavaObject>("createChooser", intentObject, string.Empty);
             //调用安卓的界面启动方法 来启动打开网页链接
             currentActivity.Call("startActivity", intentObject);
         }
@@ -136,8 +132,6 @@ using System.IO;
             AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
             // The activity is needed to start the intent that opens the store.
             AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
-            //界面弹出即可 AndroidJavaClass intentClass intent类型   intentObj对象就是界面
-            AndroidJavaObject jChooser = intentClass.CallStatic<AndroidJavaObject>("createChooser", intentObject, string.Empty);
             //调用安卓的界面启动方法 来启动打开网页链接 用当前界面去启动一个intentObject
             currentActivity.Call("startActivity", intentObject);
         }
